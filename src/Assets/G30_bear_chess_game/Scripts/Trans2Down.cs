@@ -1,0 +1,102 @@
+using UnityEngine;
+
+public class Trans2Down : MonoBehaviour {
+	private const bool ON = true;
+    private const bool OFF = false;
+	//状态，true（on）表示当前开关ON（高处悬空的cube），false（off）表示开关OFF（地面上的cube）
+	private bool state;
+
+	// 两个cube的初始位置和变化之后的位置
+    private Vector3 beginPosHigh;
+    private Vector3 targetPosHigh;
+    private GameObject cubeHigh;
+
+	// 两个cube的初始位置和变化之后的位置，还有两个cube的gameObject类
+    private Vector3 beginPosLow;
+    private Vector3 targetPosLow;
+    private GameObject cubeLow;
+
+	//offset表示为了把cube分离出来，应该移动的位移矢量，offset是向下的，用的是初值+offset来表示变化之后的位置，为向下运动
+    private Vector3 offset = new Vector3(0, -2, 0);
+
+	//速度
+	private float speed = 3.0f;
+	
+	// Use this for initialization
+	void Start () {
+		this.state = false;
+
+        //取出两个cube的位置信息，然光后计算两个cube的初始位置和变化之后的位置
+        //需要在Unity3d软件里修改目标cubeHigh和cubeLow的tag名称，使它们唯一，用用来识别
+        cubeHigh = GameObject.FindWithTag("Trans2CubeHigh");
+        if (cubeHigh == null)
+        {
+            Debug.Log(" Can't find Trans2CubeHigh");
+        }
+        beginPosHigh = cubeHigh.transform.position;
+        targetPosHigh = beginPosHigh + offset;
+
+        //取出两个cube的位置信息，然光后计算两个cube的初始位置和变化之后的位置
+        cubeLow = GameObject.FindWithTag("Trans2CubeLow");
+        if (cubeLow == null)
+        {
+            Debug.Log(" Can't find Trans2CubeLow");
+        }
+        beginPosLow = cubeLow.transform.position;
+        targetPosLow = beginPosLow + offset;
+    }
+
+	// Update is called once per frame
+	void Update () {
+		//无任何东西撞上OFF开关，所以状态依旧，不动
+        if (this.state == false)
+        {
+            return;
+        }
+
+		//toward Target Pos
+        if (targetPosHigh != cubeHigh.transform.position)
+        {
+            cubeHigh.transform.Translate((targetPosHigh - cubeHigh.transform.position) * speed * Time.deltaTime, Space.World);
+        }
+        if (targetPosLow != cubeLow.transform.position)
+        {
+            cubeLow.transform.Translate((targetPosLow - cubeLow.transform.position) * speed * Time.deltaTime, Space.World);
+        }
+
+		//计算低地面处的cube与目标位置之间还有多少位移矢量
+        float LowDis = Vector3.Distance(targetPosLow, cubeLow.transform.position);
+		//计算高度处的cube与目标位置之间还有多少位移矢量
+        float HighDis = Vector3.Distance(targetPosHigh, cubeHigh.transform.position);
+        if (HighDis < 0.001 && LowDis < 0.001)
+        {
+			//开关状态切换为OFF
+            this.state = OFF;
+			//运送剩下的残余位移矢量
+            cubeHigh.transform.Translate(targetPosHigh - cubeHigh.transform.position, Space.World);
+            cubeLow.transform.Translate(targetPosLow - cubeLow.transform.position, Space.World);
+        }
+    }
+    
+    //当有东西进入开关时，触发开关切换成ON，调用unity3d当前类提供的进入接口（不是真的进入，它只产生一个事件）
+    void OnCollisionEnter(Collision collision)
+    {
+        if (collision.gameObject.name.Equals("Hero"))
+        {
+            Debug.Log("Success");
+            this.state = ON;
+        }
+    }
+        
+    //当有东西离开开关时，触发开关切换成OFF，调用unity3d当前类提供的退出接口（不是真的退出，它只产生一个事件）
+    void OnCollisionExit(Collision collision)
+    {
+        if(this.state == ON)
+        {
+            this.state = OFF;
+            cubeHigh.transform.Translate(targetPosHigh - cubeHigh.transform.position, Space.World);
+            cubeLow.transform.Translate(targetPosLow - cubeLow.transform.position, Space.World);
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class die2 : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	void OnTriggerEnter (Collider other) {
+		if (other.tag == "Hero") {
+			Application.LoadLevel("13");
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class wingo101 : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	void OnTriggerEnter (Collider other) {
+		if (other.tag == "Hero") {	
+			Destroy(other.gameObject, 3.0f);
+			Application.LoadLevel ("0301");
+			
+		}		
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class MMovenoturn : MonoBehaviour {
+/// <summary>
+/// 来回运动但不转身的脚本，并控制速度 
+/// </summary>
+	private const int FRAQUENCY  = 120;
+	public Vector3 beginPos = new Vector3(0f,0f,0f);
+	public Vector3 finalPos = new Vector3(0f,0f,0f);
+	public float StepPerSec = 2.0f;
+	private bool direction = true;
+	// Use this for initialization
+	void Start () {
+		this.transform.Translate(this.beginPos-this.transform.position);
+		direction = true;
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(direction){
+			if( Vector3.Distance(this.transform.position, this.finalPos) > 0.01f ){
+				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY);
+			}else{
+				direction = false;
+				this.transform.Translate(this.finalPos-this.transform.position);
+			}
+		}else{
+			if( Vector3.Distance(this.transform.position, this.beginPos) > 0.01f ){
+				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY);
+			}else{
+				direction = true;
+				this.transform.Translate(this.beginPos-this.transform.position);
+			}
+		}
+	}
+}
