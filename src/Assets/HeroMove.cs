@@ -27,9 +27,9 @@ public class HeroMoveTemp : MonoBehaviour
         public void execute(Transform hero){
             this.undo_times--;
             if(this.type==0)
-                hero.Translate(this.step_or_center/HeroMoveTemp.FREQUENCY);
+                hero.Translate(this.step_or_center/HeroMoveTemp.FREQUENCY, Space.World);
             else
-                hero.Rotate(this.step_or_center, this.angle/HeroMoveTemp.FREQUENCY);
+                hero.Rotate(this.step_or_center, this.angle/HeroMoveTemp.FREQUENCY, Space.World);
 
         }
     }
@@ -361,7 +361,7 @@ public class HeroMoveTemp : MonoBehaviour
             axis = new Vector3(1, 0, 0);
         else if(head_toward == Z_FORWARD)
             axis = new Vector3(0, 0, 1);
-        this.transform.Rotate(axis, -90*(Target - face_toward));
+        this.transform.Rotate(axis, -90*(Target - face_toward), Space.World);
         face_toward = Target;
     }
 

@@ -46,7 +46,7 @@ public class G32HeroMoveTemp : MonoBehaviour
         body = GetComponent<Rigidbody>();
         Physics.gravity = new Vector3(0f, -50f, 0f);
         NotReceiveCmd = 0;
-        Global.hero_state = Global.STATIC;
+        Global.hero_state = Global.IDLE2;
         LastAnimotion = -1;
     }
 
@@ -62,13 +62,13 @@ public class G32HeroMoveTemp : MonoBehaviour
             if (action_list.Peek().undo_times == 0) {
                 action_list.Dequeue();
             }
-            Global.hero_state = Global.WALKING;
+            Global.hero_state = Global.Walking;
             return;
         }
 
         body.isKinematic = false;
           
-        Global.hero_state = Global.STATIC;
+        Global.hero_state = Global.IDLE2;
         
         if (NotReceiveCmd > 0) {
             NotReceiveCmd--;

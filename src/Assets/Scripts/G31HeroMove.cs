@@ -113,12 +113,12 @@ public class G31HeroMove : MonoBehaviour
             {//当本次动作执行完成后，将队首的动作移出队列，以便于下次调用操作
                 action_list.Dequeue();
             }
-            Global.hero_state = Global.HERO_START_WALK;
+            Global.hero_state = Global.Walking;
 
             return;
         }
 
-        Global.hero_state = Global.HERO_IDLE;
+        Global.hero_state = Global.IDLE2;
         body.isKinematic = false;
         //刚体恢复正常以便于Hero受引力作用自动掉落空中
 
@@ -599,14 +599,14 @@ public class G31HeroMove : MonoBehaviour
         if (Global.hero_state != LastAnimotion)
         {    //动画变化时
             Animation Heromotion = GameObject.FindGameObjectWithTag("HeroModel").GetComponent<Animation>();
-            if (Global.hero_state == Global.HERO_IDLE || Global.hero_state == Global.HERO_FINISH)
+            if (Global.hero_state == Global.IDLE2 || Global.hero_state == Global.IDLE)
             {
                 foreach (AnimationState s in Heromotion)
                 {
                     s.speed = 0.5f;     //idle 和 finish 动作减速
                 }
             }
-            else if (Global.hero_state == Global.HERO_START_WALK)
+            else if (Global.hero_state == Global.Walking)
             {
                 foreach (AnimationState s in Heromotion)
                 {

@@ -86,7 +86,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 		
 		notReceiveCmd = 0;
 
-		Global.hero_state = Global.stop;
+		Global.hero_state = Global.IDLE;
 		LastAnimotion = -1;
 	}
 
@@ -99,7 +99,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 			return;
 		}
 
-		Global.hero_state = Global.notReceiveCmd;
+		Global.hero_state = Global.IDLE2;
 		
 		if (action_list.Count != 0)
 		{
@@ -111,11 +111,11 @@ public class HeroMoveTemp2 : MonoBehaviour {
 				action_list.Dequeue();
 			}
 
-			Global.hero_state = Global.wark;
+			Global.hero_state = Global.Walking;
 			return;
 		}
 		
-		Global.hero_state = Global.notReceiveCmd;
+		Global.hero_state = Global.IDLE2;
 
 		body.isKinematic = false;
 		
@@ -660,7 +660,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 		
 		Animation hero_ani = GameObject.FindGameObjectWithTag("HeroModel").GetComponent<Animation>();
 		
-		if (Global.hero_state == Global.stop || Global.hero_state == Global.notReceiveCmd)
+		if (Global.hero_state == Global.IDLE || Global.hero_state == Global.IDLE2)
 		{
 			foreach (AnimationState state in hero_ani)
 			{
@@ -668,7 +668,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 			}
 		}
 		else
-			if (Global.hero_state == Global.wark)
+			if (Global.hero_state == Global.Walking)
 			{
 				foreach (AnimationState state in hero_ani)
 				{
@@ -676,7 +676,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 				}
 			}
 			else
-				if (Global.hero_state == Global.push_and_pull)
+				if (Global.hero_state == Global.Push)
 				{
 					pushtime = 10;
 					foreach (AnimationState state in hero_ani)

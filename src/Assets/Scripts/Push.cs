@@ -87,7 +87,7 @@ public class Push : MonoBehaviour {
 				move = new Vector3(0,0,vec.z);
 
 			transform.Translate(move, Space.World);
-			Global.hero_state = Global.push_and_pull;
+			Global.hero_state = Global.Push;
 		} 
 		else
 			// entrence
@@ -100,7 +100,7 @@ public class Push : MonoBehaviour {
 				transform.Translate(move, Space.World);
 				move = new Vector3(0, -1f, 0);
 				transform.Translate(move, Space.World);
-				Global.hero_state = Global.push_and_pull;
+				Global.hero_state = Global.Push;
 			}
 		
 		GetAllBoxs();
