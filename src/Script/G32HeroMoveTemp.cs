@@ -285,7 +285,7 @@ public class G32HeroMoveTemp : MonoBehaviour
                     action a = new action(TRANSLATE, new Vector3(step_size, 0, 0));
                     action_list.Enqueue(a);
                     Vector3 Center = new Vector3(0, step_size, 0);
-                    a = new action(ROTATE, Center, -90f);
+                    a = new action(ROTATE, Center, 90f);
                     action_list.Enqueue(a);
                     a = new action(TRANSLATE, new Vector3(0, 0, -step_size));
                     action_list.Enqueue(a);
@@ -299,7 +299,7 @@ public class G32HeroMoveTemp : MonoBehaviour
                     Vector3 Axis = new Vector3(1, 0, 0);
                     action a = new action(TRANSLATE, new Vector3(0, step_size, 0));
                     action_list.Enqueue(a);
-                    a = new action(ROTATE, Axis, 90f);
+                    a = new action(ROTATE, Axis, -90f);
                     action_list.Enqueue(a);
                     a = new action(TRANSLATE, new Vector3(0, 0, -step_size));
                     action_list.Enqueue(a);

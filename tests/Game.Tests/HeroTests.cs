@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 1: the hero walks the grid.
+// Jobs 1-3: the hero walks the grid, climbs walls and goes round edges, and its animation follows its state.
 public class HeroTests
 {
     public static TheoryData<Type> Controllers => new TheoryData<Type>
@@ -41,5 +41,79 @@ public class HeroTests
         Level.Near(new Vector3(0, 1, 1), hero.position);
         Level.Tap(KeyCode.D);   // a box in the way
         Level.Near(new Vector3(0, 1, 1), hero.position);
+    }
+
+    [Theory]
+    [MemberData(nameof(Controllers))]
+    public void ClimbsAWallAndGoesRoundItsEdges(Type controller)
+    {
+        Level.New();
+        Level.Groups();
+        Level.Floor(-3, 0, -1, 2);
+        Level.Cube(-2, 1, 0);
+        GameObject hero = Walker(controller);
+        Rigidbody body = hero.GetComponent<Rigidbody>();
+
+        Level.Tap(KeyCode.W);
+        Level.Tap(KeyCode.W);   // onto the wall
+        Level.Near(new Vector3(-1, 1, 0), hero.transform.position);
+        Level.Near(new Vector3(1, 0, 0), hero.transform.rotation * Vector3.up);
+        Assert.False(body.useGravity);
+        Level.Tap(KeyCode.D);   // round the wall's side edge
+        Level.Near(new Vector3(-2, 1, 1), hero.transform.position);
+        Level.Near(new Vector3(0, 0, 1), hero.transform.rotation * Vector3.up);
+        Level.Tap(KeyCode.S);   // and back round it
+        Level.Near(new Vector3(-1, 1, 0), hero.transform.position);
+        Level.Near(new Vector3(1, 0, 0), hero.transform.rotation * Vector3.up);
+        Level.Tap(KeyCode.D);
+        Level.Tap(KeyCode.A);   // over the top edge, back on a floor
+        Level.Near(new Vector3(-2, 2, 0), hero.transform.position);
+        Level.Near(Vector3.up, hero.transform.rotation * Vector3.up);
+        Assert.True(body.useGravity);
+    }
+
+    static Animation Model() => GameObject.FindWithTag("HeroModel").GetComponent<Animation>();
+
+    // The controllers that set the clips' speeds slow Idle2 to 0.5 and speed Walking up to 1.5.
+    [Theory]
+    [InlineData(typeof(HeroMoveTemp), 1.5f, 0.5f)]
+    [InlineData(typeof(HeroMoveTemp2), 1.5f, 0.5f)]
+    [InlineData(typeof(G31HeroMove), 1.5f, 0.5f)]
+    [InlineData(typeof(G32HeroMoveTemp), 1f, 1f)]
+    [InlineData(typeof(G33HeroMove), 1f, 1f)]
+    [InlineData(typeof(G3NewHeroMoveTemp), 1.5f, 0.5f)]
+    public void AnimationPlaysWalkingWhileAStepRunsAndIdle2After(Type controller, float walkSpeed, float idleSpeed)
+    {
+        Level.New();
+        Level.Groups();
+        Level.Floor(-2, 1, 0, 0);
+        Walker(controller);
+
+        Level.Tap(KeyCode.W, 10);
+        Assert.True(Model().IsPlaying("Walking"));
+        Assert.Equal(walkSpeed, Model()["Walking"].speed);
+        Level.Frames(30);
+        Assert.True(Model().IsPlaying("Idle2"));
+        Assert.Equal(idleSpeed, Model()["Idle2"].speed);
+    }
+
+    [Fact]
+    public void AnimationPlaysPushAfterAPushAndPausesTheHero()
+    {
+        Level.New();
+        Level.Groups();
+        Level.Floor(-3, 1, 0, 0);
+        GameObject hero = Walker(typeof(HeroMoveTemp2));
+        GameObject box = Level.Cube(-1, 1, 0, tag: "PushBox");
+        box.AddComponent<Push>();
+
+        Level.Tap(KeyCode.W, 2);
+        Level.Near(new Vector3(-2, 1, 0), box.transform.position);
+        Assert.True(Model().IsPlaying("Push"));
+        Level.Frames(10);
+        Assert.True(Model().IsPlaying("Push"));
+        Level.Frames(1);
+        Assert.True(Model().IsPlaying("Idle2"));
+        Level.Near(new Vector3(0, 1, 0), hero.transform.position);
     }
 }

@@ -12,6 +12,7 @@ public class G3NewPushSoliders : MonoBehaviour {
         {
             hero = GameObject.FindGameObjectWithTag("Hero");
         }
+        GetAllBoxs();
     }
     void Update () {
         if(Mathf.Abs(hero.transform.position.x - this.transform.position.x) > 0.9)

@@ -12,6 +12,7 @@ public class HorseMove : MonoBehaviour {
     Queue<action> action_list = new Queue<action>();
 	// Use this for initialization
 	void Start () {
+		GetAllBoxs();
 	}
 
     // Update is called once per frame

@@ -17,6 +17,7 @@ public class CannonMove : MonoBehaviour
     {
         middle = null;
         enemy = null;
+        GetAllBoxs();
     }
 
     private void Update()
