@@ -18,6 +18,7 @@ static class Level
         Global.BulletNum = 25;
         Global.Bonus1 = Global.Bonus2 = false;
         Global.BossLife = 200;
+        G3PushGlobal.all_boxs = null;
     }
 
     // The empty box groups, far below the play area.

@@ -9,7 +9,7 @@ public class MonsterMove : MonoBehaviour {
 	private bool direction = true;
 	// Use this for initialization
 	void Start () {
-		this.transform.Translate(this.beginPos-this.transform.position);
+		this.transform.Translate(this.beginPos-this.transform.position, Space.World);
 		direction = true;
 		
 	}
@@ -18,19 +18,19 @@ public class MonsterMove : MonoBehaviour {
 	void Update () {
 		if(direction){
 			if( Vector3.Distance(this.transform.position, this.finalPos) > 0.01f ){
-				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY);
+				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
 			}else{
 				direction = false;
 				this.transform.Rotate(new Vector3(0f,1f,0f),180);
-				this.transform.Translate(this.finalPos-this.transform.position);
+				this.transform.Translate(this.finalPos-this.transform.position, Space.World);
 			}
 		}else{
 			if( Vector3.Distance(this.transform.position, this.beginPos) > 0.01f ){
-				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY);
+				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
 			}else{
 				direction = true;
 				this.transform.Rotate(new Vector3(0f,1f,0f),180);
-				this.transform.Translate(this.beginPos-this.transform.position);
+				this.transform.Translate(this.beginPos-this.transform.position, Space.World);
 			}
 		}
 	}
