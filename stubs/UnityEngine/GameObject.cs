@@ -7,13 +7,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        string objectName = "";
-
-        public virtual string name
-        {
-            get => objectName;
-            set => objectName = value;
-        }
+        public string name { get; set; } = "";
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy((GameObject)obj, t);
 
@@ -33,12 +27,6 @@ namespace UnityEngine
         {
             get => gameObject.tag;
             set => gameObject.tag = value;
-        }
-
-        public override string name
-        {
-            get => gameObject.name;
-            set => gameObject.name = value;
         }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -28,7 +28,7 @@ namespace UnityEngine
             }
         }
 
-        public float magnitude => ((N.Vector3)this).Length();
+        internal float magnitude => ToNumerics().Length();
 
         // A vector too short to have a direction normalizes to zero, as in Unity.
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : new Vector3();
@@ -37,13 +37,12 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         // == and != allow Unity's small tolerance; Equals is exact.
-        public static bool operator ==(Vector3 a, Vector3 b) => N.Vector3.DistanceSquared(a, b) < 9.99999944E-11f;
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).ToNumerics().LengthSquared() < 9.99999944E-11f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
         public override bool Equals(object other) => other is Vector3 v && Equals(v);
@@ -52,8 +51,7 @@ namespace UnityEngine
         public override string ToString() =>
             string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 
-        public static implicit operator N.Vector3(Vector3 v) => new N.Vector3(v.x, v.y, v.z);
-        public static implicit operator Vector3(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
+        internal N.Vector3 ToNumerics() => new N.Vector3(x, y, z);
     }
 
     public struct Quaternion
@@ -65,12 +63,16 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
 
         public static Quaternion AngleAxis(float angle, Vector3 axis) =>
-            new Quaternion(N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis), angle * MathF.PI / 180f));
+            new Quaternion(N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis.ToNumerics()), angle * MathF.PI / 180f));
 
         // a * b turns by b first, then by a.
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(N.Quaternion.Normalize(a.q * b.q));
 
-        public static Vector3 operator *(Quaternion rotation, Vector3 point) => N.Vector3.Transform(point, rotation.q);
+        public static Vector3 operator *(Quaternion rotation, Vector3 point)
+        {
+            N.Vector3 v = N.Vector3.Transform(point.ToNumerics(), rotation.q);
+            return new Vector3(v.X, v.Y, v.Z);
+        }
 
         internal Quaternion Inverse() => new Quaternion(N.Quaternion.Inverse(q));
     }

@@ -34,7 +34,7 @@ public class HeroTests
         Vector3 facingW = hero.forward;
         Level.Tap(KeyCode.S);
         Level.Near(new Vector3(0, 1, 0), hero.position);
-        Level.Near(-facingW, hero.forward);
+        Level.Near(facingW * -1, hero.forward);
         Level.Tap(KeyCode.A);   // an UnWalkableBox underfoot
         Level.Near(new Vector3(0, 1, 0), hero.position);
         Level.Tap(KeyCode.D);
