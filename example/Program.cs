@@ -64,7 +64,13 @@ static class Program
         }
     }
 
-    static GameObject Group(string tag) => new GameObject(tag) { tag = tag };
+    // A group object, far below the play area so that it is not read as a cube.
+    static GameObject Group(string tag)
+    {
+        GameObject group = new GameObject(tag) { tag = tag };
+        group.transform.position = new Vector3(0, -100, 0);
+        return group;
+    }
 
     static void Cube(GameObject group, int x, int y, int z)
     {

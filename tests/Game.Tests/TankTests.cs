@@ -89,15 +89,15 @@ public class TankTests
     {
         Level.New();
         GameObject hero = Level.Object("Hero", new Vector3(0, 1, 0), "Hero");
-        GameObject camera = Level.Object("Camera", new Vector3(0, 6, -5));
-        camera.transform.rotation = Quaternion.AngleAxis(30, new Vector3(1, 0, 0));
-        Vector3 offset = new Vector3(0, 5, -5), look = camera.transform.forward;
+        GameObject camera = Level.Object("Camera", new Vector3(0, 9, -3));
+        camera.transform.rotation = Quaternion.AngleAxis(70, new Vector3(1, 0, 0));
+        Vector3 offset = new Vector3(0, 8, -3), look = camera.transform.forward;
         camera.AddComponent<CameraFollowHero>();
         Input.mousePosition = new Vector3(100, 0, 0);
         Level.Frames(1);
 
         hero.transform.position = new Vector3(2, 1, 3);
-        Level.Frames(30);
+        Level.Frames(1);
         Level.Near(hero.transform.position + offset, camera.transform.position);
 
         Engine.Press(KeyCode.LeftAlt);
@@ -111,7 +111,7 @@ public class TankTests
         Level.Near(turn * look, camera.transform.forward);
 
         Engine.Release(KeyCode.LeftAlt);
-        Level.Frames(30);
+        Level.Frames(1);
         Level.Near(hero.transform.position + offset, camera.transform.position);
         Level.Near(look, camera.transform.forward);
     }

@@ -32,7 +32,7 @@ public class CameraFollowHero : MonoBehaviour {
 			state = false;
 			Vector3 temp = beginOffset + hero.transform.position - this.transform.position;
 			
-			this.transform.Translate(temp);
+			this.transform.Translate(temp, Space.World);
 			this.transform.rotation = beginAngles;
 			
 			angles = beginAngles;
@@ -52,7 +52,7 @@ public class CameraFollowHero : MonoBehaviour {
 			Vector3 temp=offset+hero.transform.position- this.transform.position;
 			
 			
-			this.transform.Translate(temp);
+			this.transform.Translate(temp, Space.World);
 			
 			this.transform.rotation= angles;
 			
