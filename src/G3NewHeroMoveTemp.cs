@@ -446,7 +446,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
                     Vector3 Center = new Vector3(1, 0, 0);
                     action move = new action(TRANSLATE, new Vector3(0, 0, step_size));
                     action_list.Enqueue(move);
-                    move = new action(ROTATE, Center, -90f);
+                    move = new action(ROTATE, Center, 90f);
                     action_list.Enqueue(move);
                     move = new action(TRANSLATE, new Vector3(0, -step_size, 0));
                     action_list.Enqueue(move);
@@ -543,7 +543,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
         {
             if (this.face_toward == FRONT)
             {
-                //-90f左上
+                //90f左上
                 Vector3 Next = this.transform.position + new Vector3(-step_size, 0, 0);
                 Transform temp = FindTransformWithPos(Next);
                 if (temp != null && !temp.tag.Equals("UnWalkableBox") && !temp.tag.Equals("PushBox")
@@ -554,7 +554,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
                 {
                     body.useGravity = false;
                     Vector3 Center = new Vector3(0, 1, 0);
-                    action move = new action(ROTATE, Center, -90f);
+                    action move = new action(ROTATE, Center, 90f);
                     action_list.Enqueue(move);
 
                     this.face_toward = RIGHT;
@@ -649,7 +649,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
         {
             //引下
             Transform temp = FindTransformWithPos(NextPos - new Vector3(0, step_size, 0));
-            if (temp == null || (temp != null && !temp.tag.Equals("UnWalkableBox")))
+            if (temp != null && !temp.tag.Equals("UnWalkableBox"))
             {
                 res = true;
             }

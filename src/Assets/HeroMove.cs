@@ -233,7 +233,7 @@ public class HeroMoveTemp : MonoBehaviour
                     Vector3 center = new Vector3(1, 0, 0);
                     action act = new action(TRANSLATE, new Vector3(0, 0, 1));
                     action_list.Enqueue(act);
-                    act = new action(ROTATE, center, -90);
+                    act = new action(ROTATE, center, 90);
                     action_list.Enqueue(act);
                     act = new action(TRANSLATE, new Vector3(0, -1, 0));
                     action_list.Enqueue(act);
@@ -302,7 +302,7 @@ public class HeroMoveTemp : MonoBehaviour
                 if(t != null && !t.tag.Equals("UnWalkableBox")){
                     this.body.useGravity = false;
                     Vector3 center = new Vector3(0, 1, 0);
-                    action act = new action(ROTATE, center, -90);
+                    action act = new action(ROTATE, center, 90);
                     action_list.Enqueue(act);
                     face_toward = RIGHT;
                     head_toward = X_FORWARD;
@@ -370,9 +370,7 @@ public class HeroMoveTemp : MonoBehaviour
         bool no_block = false;
         if(head_toward == Y_FORWARD){
             Transform t = FindTransformWithPos(NextPos - new Vector3(0, 1, 0));//检查前方是否有地面存在
-            if(t == null)
-                have_ground = true;
-            else if(t!=null && !t.tag.Equals("UnWalkableBox"))
+            if(t!=null && !t.tag.Equals("UnWalkableBox"))
                 have_ground = true;
             t = FindTransformWithPos(NextPos);//检查前方是否有方块阻挡
             if(t == null)

@@ -203,7 +203,7 @@ public class G32HeroMoveTemp : MonoBehaviour
                     Vector3 Center = new Vector3(step_size, 0, 0);
                     action a = new action(TRANSLATE, new Vector3(0, 0, step_size));
                     action_list.Enqueue(a);
-                    a = new action(ROTATE, Center, -90f);
+                    a = new action(ROTATE, Center, 90f);
                     action_list.Enqueue(a);
                     a = new action(TRANSLATE, new Vector3(0, -step_size, 0));
                     action_list.Enqueue(a);
@@ -272,7 +272,7 @@ public class G32HeroMoveTemp : MonoBehaviour
                 if (b != null && ! b.tag.Equals("UnWalkableBox")) {
                     body.useGravity = false;
                     Vector3 Center = new Vector3(0, step_size, 0);
-                    action a = new action(ROTATE, Center, -90f);
+                    action a = new action(ROTATE, Center, 90f);
                     action_list.Enqueue(a);
                     face_toward = RIGHT;
                     head_toward = X_FORWARD;
@@ -342,7 +342,7 @@ public class G32HeroMoveTemp : MonoBehaviour
         bool forwardable = false;
         if (head_toward == Y_FORWARD) {
             Transform b = FindTransformWithPos(NextPos - new Vector3(0f, 1f, 0f));  // 检查下一步的下面是不是空
-            if (b == null || b != null && !b.tag.Equals("UnWalkableBox")) {
+            if (b != null && !b.tag.Equals("UnWalkableBox")) {
                 between = true;
             }
             b = FindTransformWithPos(NextPos);   // 检查下一步是不是空

@@ -72,6 +72,25 @@ public class HeroTests
         Assert.True(body.useGravity);
     }
 
+    [Theory]
+    [MemberData(nameof(Controllers))]
+    public void GoesOverAFloorEdgeAndClimbsFromWallToWall(Type controller)
+    {
+        Level.New();
+        Level.Groups();
+        Level.Floor(-1, 0, -1, 0);
+        Level.Cube(-1, 0, 1);
+        GameObject hero = Walker(controller);
+
+        Level.Tap(KeyCode.D);   // no floor beyond: round the edge, onto the floor's +z side
+        Level.Near(new Vector3(0, 0, 1), hero.transform.position);
+        Level.Near(new Vector3(0, 0, 1), hero.transform.rotation * Vector3.up);
+        Assert.False(hero.GetComponent<Rigidbody>().useGravity);
+        Level.Tap(KeyCode.W);   // a box ahead: onto its +x side
+        Level.Near(new Vector3(0, 0, 1), hero.transform.position);
+        Level.Near(new Vector3(1, 0, 0), hero.transform.rotation * Vector3.up);
+    }
+
     static Animation Model() => GameObject.FindWithTag("HeroModel").GetComponent<Animation>();
 
     // The controllers that set the clips' speeds slow Idle2 to 0.5 and speed Walking up to 1.5.

@@ -310,7 +310,7 @@ public class G31HeroMove : MonoBehaviour
                     action_list.Enqueue(act);
 
                     Vector3 axis = new Vector3(1, 0, 0);
-                    act = new action(ROTATE, axis, -90);
+                    act = new action(ROTATE, axis, 90);
                     action_list.Enqueue(act);
 
                     act = new action(TRANSLATE, new Vector3(0, -1, 0));
@@ -401,7 +401,7 @@ public class G31HeroMove : MonoBehaviour
                 {
                     body.useGravity = false;
                     Vector3 axis = new Vector3(0, 1, 0);
-                    action act = new action(ROTATE, axis, -90);
+                    action act = new action(ROTATE, axis, 90);
                     action_list.Enqueue(act);
                     face_toward = RIGHT;
                     head_toward = X_FORWARD;
@@ -536,7 +536,7 @@ public class G31HeroMove : MonoBehaviour
         if (head_toward == Y_FORWARD)
         {
             Transform support_box = FindTransformWithPos(NextPos - new Vector3(0, 1, 0));
-            if (support_box == null || (support_box != null && !support_box.tag.Equals("UnWalkableBox")))
+            if (support_box != null && !support_box.tag.Equals("UnWalkableBox"))
             {
                 is_support = true;
             }

@@ -339,7 +339,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 								action_list.Enqueue(new_action);
 								
 								// Obtuse-angle forwarding
-								new_action = new action(ROTATE, r_step , -90.0f);
+								new_action = new action(ROTATE, r_step , 90.0f);
 								action_list.Enqueue(new_action);
 								
 								// take the first step 
@@ -452,7 +452,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 					{
 						body.useGravity = false;
 						Vector3 r_step = new Vector3(0 , 1 , 0);
-						action new_action = new action(ROTATE, r_step, -90.0f);
+						action new_action = new action(ROTATE, r_step, 90.0f);
 						action_list.Enqueue(new_action);	
 						
 						face_toward = RIGHT;
@@ -560,7 +560,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 		if (head_toward == Y_FORWARD)
 		{
 			Transform test_pos = FindTransformWithPos(NextPos - new Vector3(0, 1, 0));
-			if (test_pos == null || (test_pos != null && !test_pos.tag.Equals("UnWalkableBox")))
+			if (test_pos != null && !test_pos.tag.Equals("UnWalkableBox"))
 			{
 				floor = true;
 			}

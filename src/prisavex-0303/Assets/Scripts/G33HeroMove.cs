@@ -249,7 +249,7 @@ public class G33HeroMove : MonoBehaviour
                     go = new action(TRANSLATE, new Vector3(0, 0 ,step_size));
                     action_list.Enqueue(go);
                     Vector3 X_TURN = new Vector3(1, 0, 0);
-                    turn = new action(ROTATE, X_TURN, -90);
+                    turn = new action(ROTATE, X_TURN, 90);
                     action_list.Enqueue(turn);
                     go = new action(TRANSLATE, new Vector3(0, -step_size, 0));
                     action_list.Enqueue(go);
@@ -331,7 +331,7 @@ public class G33HeroMove : MonoBehaviour
                 {
                     body.useGravity = false;
                     Vector3 Y_TURN = new Vector3(0, 1, 0);
-                    action turn = new action(ROTATE, Y_TURN, -90);
+                    action turn = new action(ROTATE, Y_TURN, 90);
                     action_list.Enqueue(turn);
                     face_toward = RIGHT;
                     head_toward = X_FORWARD;
@@ -413,7 +413,7 @@ public class G33HeroMove : MonoBehaviour
         if(head_toward == Y_FORWARD)
         {
             Transform Under = FindTransformWithPos(NextPos - new Vector3(0, 1, 0));
-            if (Under == null || (Under != null && !Under.tag.Equals("UnWalkableBox")))
+            if (Under != null && !Under.tag.Equals("UnWalkableBox"))
             {
                 NoUnwakable = true;
             }
