@@ -219,8 +219,8 @@ public class G3NewHeroMoveTemp : MonoBehaviour
     {
         this.head_toward = Y_FORWARD;
         this.face_toward = FRONT;
-        AddTags();
         GetAllBoxs();
+        AddTags();
         body = GetComponent<Rigidbody>();
         Physics.gravity = new UnityEngine.Vector3(0, -50, 0);
 

@@ -65,8 +65,8 @@ public class HeroMoveTemp : MonoBehaviour
     {
         head_toward = Y_FORWARD;
         face_toward = FRONT;
-        AddTags();
         GetAllBoxs();
+        AddTags();
         body = GetComponent<Rigidbody>();
         Physics.gravity = new Vector3(0f, -50f, 0f);
         this.NotReceiveCmd = 0;

@@ -41,8 +41,8 @@ public class G32HeroMoveTemp : MonoBehaviour
     {
         head_toward = 0;
         face_toward = FRONT;
-        AddTags();
         GetAllBoxs();
+        AddTags();
         body = GetComponent<Rigidbody>();
         Physics.gravity = new Vector3(0f, -50f, 0f);
         NotReceiveCmd = 0;

@@ -91,6 +91,26 @@ public class HeroTests
         Level.Near(new Vector3(1, 0, 0), hero.transform.rotation * Vector3.up);
     }
 
+    // Start spreads the UnWalkableBox group's tag to its cubes; every cube still blocks, whichever one the tag finds first.
+    [Theory]
+    [InlineData(typeof(HeroMoveTemp))]
+    [InlineData(typeof(G31HeroMove))]
+    [InlineData(typeof(G32HeroMoveTemp))]
+    [InlineData(typeof(G33HeroMove))]
+    [InlineData(typeof(G3NewHeroMoveTemp))]
+    public void EveryCubeOfTheUnWalkableGroupBlocks(Type controller)
+    {
+        Level.New();
+        GameObject[] walls = { Level.Object("Cube", new Vector3(1, 1, 0)), Level.Object("Cube", new Vector3(-1, 1, 0)) };
+        Level.Groups();
+        foreach (GameObject wall in walls) wall.transform.SetParent(GameObject.FindWithTag("UnWalkableBox").transform);
+        Level.Floor(-1, 1, 0, 0);
+        Transform hero = Walker(controller).transform;
+
+        Level.Tap(KeyCode.W);
+        Level.Near(new Vector3(0, 1, 0), hero.position);
+    }
+
     static Animation Model() => GameObject.FindWithTag("HeroModel").GetComponent<Animation>();
 
     // The controllers that set the clips' speeds slow Idle2 to 0.5 and speed Walking up to 1.5.

@@ -83,9 +83,9 @@ public class G31HeroMove : MonoBehaviour
         face_toward = Z_FORWARD;//设定初始位置和朝向
 
 
-        AddTags();
-
         GetAllBoxs();
+
+        AddTags();
 
         body = GetComponent<Rigidbody>();
         UnityEngine.Physics.gravity = new Vector3(0, -50, 0);//为防止hero穿过地面导致失控，将引力改为-50

@@ -42,9 +42,9 @@ public class G33HeroMove : MonoBehaviour
     {
         head_toward = Y_FORWARD;
         face_toward = Z_FORWARD;
-        AddTags();
-        
         GetAllBoxs();
+        
+        AddTags();
         body = GetComponent<Rigidbody>();
 
         Physics.gravity = new Vector3(0, -50, 0);
