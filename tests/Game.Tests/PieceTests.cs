@@ -69,22 +69,30 @@ public class PieceTests
         Level.New();
         Level.Groups();
         Level.Floor(-3, 1, 0, 0);
-        Level.Hero(new Vector3(0, 1, 0));
+        GameObject hero = Level.Hero(new Vector3(0, 1, 0));
         GameObject soldier = Pushable(typeof(G3NewPushSoldiers2), -1, 1, 0);
         GameObject cannon = Level.Cube(-2, 1, 0, "PushBoxs", "Cannon");
+        Level.Cube(-3, 1, 0);
         Level.Tap(KeyCode.W, 2);
         Assert.False(cannon.activeSelf);
+        Level.Near(new Vector3(-2, 1, 0), soldier.transform.position);
+        hero.transform.position = new Vector3(-1, 1, 0);
+        Level.Tap(KeyCode.W, 2);   // a box that is no enemy stays, and so does the soldier
         Level.Near(new Vector3(-2, 1, 0), soldier.transform.position);
 
         // on a wall: the hero below the soldier pushes it up
         Level.New();
         Level.Groups();
-        for (int y = 1; y <= 3; y++) Level.Cube(-1, y, 0);
-        Level.Hero(new Vector3(0, 1, 0));
+        for (int y = 1; y <= 4; y++) Level.Cube(-1, y, 0);
+        hero = Level.Hero(new Vector3(0, 1, 0));
         soldier = Pushable(typeof(G3NewPushSoliders), 0, 2, 0);
         GameObject enemy = Level.Cube(0, 3, 0, "PushBoxs", "EnemySoldiers");
+        Level.Cube(0, 4, 0);
         Level.Tap(KeyCode.W, 2);
         Assert.False(enemy.activeSelf);
+        Level.Near(new Vector3(0, 3, 0), soldier.transform.position);
+        hero.transform.position = new Vector3(0, 2, 0);
+        Level.Tap(KeyCode.W, 2);
         Level.Near(new Vector3(0, 3, 0), soldier.transform.position);
     }
 
@@ -118,12 +126,17 @@ public class PieceTests
         Level.Groups();
         GameObject soldier = Level.Cube(0, 1, -4, "PushBoxs", "Soldiers");
         GameObject screen = Level.Cube(9, 1, 9, "PushBoxs", "Enemy");
+        GameObject second = Level.Cube(9, 1, 8, "PushBoxs", "Enemy");
         GameObject cannon = Level.Object("Cannon", new Vector3(0, 1, 0), "Cannon");
         cannon.AddComponent<CannonMove>();
 
         Level.Frames(40);
         Level.Near(new Vector3(0, 1, 0), cannon.transform.position);
         screen.transform.position = new Vector3(0, 1, -2);
+        second.transform.position = new Vector3(0, 1, -3);   // two pieces between: no jump
+        Level.Frames(40);
+        Level.Near(new Vector3(0, 1, 0), cannon.transform.position);
+        second.transform.position = new Vector3(9, 1, 8);
         Level.Frames(40);
         Level.Near(new Vector3(0, 1, -4), cannon.transform.position);
         Assert.False(soldier.activeSelf);

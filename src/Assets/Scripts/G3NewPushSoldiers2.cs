@@ -83,6 +83,10 @@ public class G3NewPushSoldiers2 : MonoBehaviour {
             {
                 trans2.gameObject.SetActive(false);
             }
+            else
+            {
+                return;
+            }
             if (flag == 0)
             {
                 move = new Vector3(vec.x, 0, 0);

@@ -83,6 +83,10 @@ public class G3NewPushSoliders : MonoBehaviour {
             {
                 trans2.gameObject.SetActive(false);
             }
+            else
+            {
+                return;
+            }
             if (flag == 0)
             {
                 move = new Vector3(0, vec.y, 0);

@@ -70,6 +70,10 @@ public class CannonMove : MonoBehaviour
                     {
                         enemy = tfm;
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
             }
         }
