@@ -27,7 +27,7 @@ public class DropCube : MonoBehaviour
     void Update()
     {
         if (targetPos != cube.transform.position)
-            cube.transform.Translate((targetPos - cube.transform.position) * speed * Time.deltaTime);
+            cube.transform.Translate((targetPos - cube.transform.position) * speed * Time.deltaTime, Space.World);
     }
 
     void OnCollisionExit(Collision collision)

@@ -25,7 +25,7 @@ public class LastTrans : MonoBehaviour
     void Update()
     {
         if (targetPos != cube.transform.position)
-            cube.transform.Translate((targetPos - cube.transform.position) * speed * Time.deltaTime);
+            cube.transform.Translate((targetPos - cube.transform.position) * speed * Time.deltaTime, Space.World);
     }
 
     void OnCollisionEnter(Collision collision)

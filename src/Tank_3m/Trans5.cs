@@ -26,7 +26,7 @@ public class Trans5 :MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (targetPos != cube.transform.position) {
-			cube.transform.Translate ((targetPos - cube.transform.position) * speed * Time.deltaTime);
+			cube.transform.Translate ((targetPos - cube.transform.position) * speed * Time.deltaTime, Space.World);
 		}
 	
 	}

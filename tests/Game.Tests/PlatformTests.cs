@@ -36,6 +36,7 @@ public class PlatformTests
     {
         Level.New();
         GameObject cube = Level.Object("Cube", new Vector3(1, 2, 3), cubeTag);
+        cube.transform.Rotate(new Vector3(0, 1, 0), 90);   // turned in the scene: it still moves along the world axes
         Component sw = Switch(script);
         script.GetField("MoveY")?.SetValue(sw, y);
         Vector3 begin = cube.transform.position, target = begin + new Vector3(x, y, z);

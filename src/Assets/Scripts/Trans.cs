@@ -16,9 +16,9 @@ public class Trans : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (target != transform.position)
+        if (target != MoveCube.position)
         {
-            MoveCube.Translate((target - MoveCube.position).normalized * Time.deltaTime * 2f, Space.World);
+            MoveCube.Translate(Vector3.ClampMagnitude(target - MoveCube.position, Time.deltaTime * 2f), Space.World);
         }
     }
 

@@ -11,7 +11,7 @@ public class MMovenoturn : MonoBehaviour {
 	private bool direction = true;
 	// Use this for initialization
 	void Start () {
-		this.transform.Translate(this.beginPos-this.transform.position);
+		this.transform.Translate(this.beginPos-this.transform.position, Space.World);
 		direction = true;
 	
 	}
@@ -20,17 +20,17 @@ public class MMovenoturn : MonoBehaviour {
 	void Update () {
 		if(direction){
 			if( Vector3.Distance(this.transform.position, this.finalPos) > 0.01f ){
-				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY);
+				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
 			}else{
 				direction = false;
-				this.transform.Translate(this.finalPos-this.transform.position);
+				this.transform.Translate(this.finalPos-this.transform.position, Space.World);
 			}
 		}else{
 			if( Vector3.Distance(this.transform.position, this.beginPos) > 0.01f ){
-				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY);
+				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
 			}else{
 				direction = true;
-				this.transform.Translate(this.beginPos-this.transform.position);
+				this.transform.Translate(this.beginPos-this.transform.position, Space.World);
 			}
 		}
 	}
