@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class wingo : MonoBehaviour {
+public class wingo1 : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
@@ -10,7 +10,7 @@ public class wingo : MonoBehaviour {
 	void OnTriggerEnter (Collider other) {
 		if (other.tag == "Hero") {	
 			Destroy(other.gameObject, 3.0f);
-			Application.LoadLevel ("02");		
+			Application.LoadLevel ("0303");		
 		}		
 	}
 }
