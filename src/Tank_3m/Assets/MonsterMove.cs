@@ -18,7 +18,7 @@ public class MonsterMove : MonoBehaviour {
 	void Update () {
 		if(direction){
 			if( Vector3.Distance(this.transform.position, this.finalPos) > 0.01f ){
-				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
+				this.transform.Translate(Vector3.ClampMagnitude(finalPos - this.transform.position, StepPerSec * Time.deltaTime), Space.World);
 			}else{
 				direction = false;
 				this.transform.Rotate(new Vector3(0f,1f,0f),180);
@@ -26,7 +26,7 @@ public class MonsterMove : MonoBehaviour {
 			}
 		}else{
 			if( Vector3.Distance(this.transform.position, this.beginPos) > 0.01f ){
-				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
+				this.transform.Translate(Vector3.ClampMagnitude(beginPos - this.transform.position, StepPerSec * Time.deltaTime), Space.World);
 			}else{
 				direction = true;
 				this.transform.Rotate(new Vector3(0f,1f,0f),180);

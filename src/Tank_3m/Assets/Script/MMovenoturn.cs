@@ -20,14 +20,14 @@ public class MMovenoturn : MonoBehaviour {
 	void Update () {
 		if(direction){
 			if( Vector3.Distance(this.transform.position, this.finalPos) > 0.01f ){
-				this.transform.Translate((finalPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
+				this.transform.Translate(Vector3.ClampMagnitude(finalPos - this.transform.position, StepPerSec * Time.deltaTime), Space.World);
 			}else{
 				direction = false;
 				this.transform.Translate(this.finalPos-this.transform.position, Space.World);
 			}
 		}else{
 			if( Vector3.Distance(this.transform.position, this.beginPos) > 0.01f ){
-				this.transform.Translate((beginPos - this.transform.position).normalized * StepPerSec/FRAQUENCY, Space.World);
+				this.transform.Translate(Vector3.ClampMagnitude(beginPos - this.transform.position, StepPerSec * Time.deltaTime), Space.World);
 			}else{
 				direction = true;
 				this.transform.Translate(this.beginPos-this.transform.position, Space.World);

@@ -17,6 +17,7 @@ public class sendBullet : MonoBehaviour {
     
 	// Update is called once per frame
 	void Update () {
+        text.text = string.Empty+Global.BulletNum;
 
         if (Input.GetKeyDown(KeyCode.Space) && nextTime < Time.time && Global.BulletNum >0) {
             nextTime = Time.time + fireTime;//计算下一枚弹药的发射时间
