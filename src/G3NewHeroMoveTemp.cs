@@ -225,7 +225,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
         Physics.gravity = new UnityEngine.Vector3(0, -50, 0);
 
         this.NotReceiveCmd = 0;
-        Global.hero_state = 0;
+        Global.hero_state = Global.IDLE;
         LastAnimotion = -1;
     }
 
@@ -239,7 +239,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
             pushtime--;
             return;
         }
-        Global.hero_state = 7;
+        Global.hero_state = Global.IDLE2;
         if (action_list.Count != 0)
         {
             body.isKinematic = true;
@@ -248,10 +248,10 @@ public class G3NewHeroMoveTemp : MonoBehaviour
             {
                 action_list.Dequeue();
             }
-            Global.hero_state = 5;
+            Global.hero_state = Global.Walking;
             return;
         }
-        Global.hero_state = 7;
+        Global.hero_state = Global.IDLE2;
         body.isKinematic = false;
         if (NotReceiveCmd > 0) { 
             NotReceiveCmd = NotReceiveCmd - 1;
@@ -754,20 +754,20 @@ public class G3NewHeroMoveTemp : MonoBehaviour
         if (Global.hero_state != LastAnimotion)
         {
             Animation anim = GameObject.FindGameObjectWithTag("HeroModel").GetComponent<Animation>();
-            if (Global.hero_state == 0 || Global.hero_state == 7)
+            if (Global.hero_state == Global.IDLE || Global.hero_state == Global.IDLE2)
             {
                 foreach (AnimationState state in anim)
                 {
                     state.speed = 0.5f;
                 }
             }
-            else if (Global.hero_state == 5)
+            else if (Global.hero_state == Global.Walking)
             {
                 foreach (AnimationState state in anim)
                 {
                     state.speed = 1.5f;
                 }
-            }else if (Global.hero_state == 8)
+            }else if (Global.hero_state == Global.Push)
             {
                 this.pushtime = 10;
                 foreach (AnimationState state in anim)

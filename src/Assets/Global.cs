@@ -18,7 +18,7 @@ public class Global
         "Walking", "WalkingDeath", "Idle2", "Push"
     };
 
-    public static int hero_state = 7;   //0-IDLE 1-死亡 2-SWAG 3-trip 4-turn 5-走路 6-撞墙 7-唤醒 8-push And Stand
+    public static int hero_state = IDLE2;   //0-IDLE 1-死亡 2-SWAG 3-trip 4-turn 5-走路 6-撞墙 7-唤醒 8-push And Stand
     public static int BulletNum=25;
     public static bool Bonus1=false;
     public static bool Bonus2=false;

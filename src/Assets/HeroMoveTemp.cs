@@ -109,7 +109,7 @@ public class HeroMoveTemp : MonoBehaviour
             if (IsWalkable(this.transform.position + NextPos)){
                 action act = new action(TRANSLATE, NextPos);
                 action_list.Enqueue(act);
-                NotReceiveCmd = 5;
+                NotReceiveCmd = StopFrequency;
             }
             else
             {
@@ -131,7 +131,7 @@ public class HeroMoveTemp : MonoBehaviour
             if (IsWalkable(this.transform.position + NextPos)){
                 action act = new action(TRANSLATE, NextPos);
                 action_list.Enqueue(act);
-                NotReceiveCmd = 5;
+                NotReceiveCmd = StopFrequency;
             }
             else
             {
@@ -153,7 +153,7 @@ public class HeroMoveTemp : MonoBehaviour
             if (IsWalkable(this.transform.position + NextPos)){
                 action act = new action(TRANSLATE, NextPos);
                 action_list.Enqueue(act);
-                NotReceiveCmd = 5;
+                NotReceiveCmd = StopFrequency;
             }
             else
             {
@@ -175,7 +175,7 @@ public class HeroMoveTemp : MonoBehaviour
             if (IsWalkable(this.transform.position + NextPos)){
                 action act = new action(TRANSLATE, NextPos);
                 action_list.Enqueue(act);
-                NotReceiveCmd = 5;
+                NotReceiveCmd = StopFrequency;
             }
             else
             {

@@ -91,7 +91,7 @@ public class G31HeroMove : MonoBehaviour
         UnityEngine.Physics.gravity = new Vector3(0, -50, 0);//为防止hero穿过地面导致失控，将引力改为-50
 
         NotReceiveCmd = 0;
-        Global.hero_state = 8;//开场时使manager不检查
+        Global.hero_state = Global.Push;//开场时使manager不检查
         LastAnimotion = -1;//开场时重置动作
     }
 

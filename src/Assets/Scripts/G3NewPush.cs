@@ -84,7 +84,7 @@ public class G3NewPush : MonoBehaviour {
 
             }
             transform.Translate(move, Space.World);
-            Global.hero_state = 8;
+            Global.hero_state = Global.Push;
             
         }
         else if (trans1 == null && Mathf.Abs(cubeTransform.y - heroTransform.y) < 0.1)
@@ -101,7 +101,7 @@ public class G3NewPush : MonoBehaviour {
             transform.Translate(move, Space.World);
             move = new Vector3(0, -1, 0);
             transform.Translate(move, Space.World);
-            Global.hero_state = 8;
+            Global.hero_state = Global.Push;
         }
     }
 

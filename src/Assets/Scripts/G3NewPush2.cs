@@ -84,7 +84,7 @@ public class G3NewPush2 : MonoBehaviour {
 
             }
             transform.Translate(move, Space.World);
-            Global.hero_state = 8;
+            Global.hero_state = Global.Push;
             
         }
     }

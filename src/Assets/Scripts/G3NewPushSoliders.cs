@@ -74,7 +74,7 @@ public class G3NewPushSoliders : MonoBehaviour {
 
             }
             transform.Translate(move, Space.World);
-            Global.hero_state = 8;
+            Global.hero_state = Global.Push;
             
         }
         else if (trans1 != null && !trans1.tag.Equals("UnWalkableBox") && trans2 != null)
@@ -97,7 +97,7 @@ public class G3NewPushSoliders : MonoBehaviour {
 
             }
             transform.Translate(move, Space.World);
-            Global.hero_state = 8;
+            Global.hero_state = Global.Push;
         }
     }
 

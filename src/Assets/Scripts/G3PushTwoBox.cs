@@ -89,7 +89,7 @@ public class G3PushTwoBox : MonoBehaviour {
             Transform t = FindTransformWithPos(this.transform.position + new Vector3(0, 1, 0));
             t.Translate(move, Space.World);
             transform.Translate(move, Space.World);
-            Global.hero_state = 8;
+            Global.hero_state = Global.Push;
 
 
         }

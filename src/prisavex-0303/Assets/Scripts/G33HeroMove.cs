@@ -50,7 +50,7 @@ public class G33HeroMove : MonoBehaviour
         Physics.gravity = new Vector3(0, -50, 0);
         NotReceiveCmd = 0;
 
-        Global.hero_state = 7;
+        Global.hero_state = Global.IDLE2;
         LastAnimotion = -1;
 
     }
@@ -66,11 +66,11 @@ public class G33HeroMove : MonoBehaviour
                 action_list.Dequeue();
             }
 
-            Global.hero_state = 5;
+            Global.hero_state = Global.Walking;
         }
         else
         {
-            Global.hero_state = 7;
+            Global.hero_state = Global.IDLE2;
             body.isKinematic = false;
 
             if (NotReceiveCmd > 0)
