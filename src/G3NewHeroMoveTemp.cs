@@ -222,7 +222,7 @@ public class G3NewHeroMoveTemp : MonoBehaviour
         GetAllBoxs();
         AddTags();
         body = GetComponent<Rigidbody>();
-        Physics.gravity = new UnityEngine.Vector3(0, -50, 0);
+        Physics.gravity = new Vector3(0, -50, 0);
 
         this.NotReceiveCmd = 0;
         Global.hero_state = Global.IDLE;

@@ -47,8 +47,6 @@ namespace UnityEngine
             Place(point + turn * (worldPosition - point), turn * worldRotation);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) => worldRotation * direction;
-
         // Moves this transform and keeps each child where it stands relative to it.
         void Place(Vector3 newPosition, Quaternion newRotation)
         {

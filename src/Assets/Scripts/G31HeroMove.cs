@@ -88,7 +88,7 @@ public class G31HeroMove : MonoBehaviour
         AddTags();
 
         body = GetComponent<Rigidbody>();
-        UnityEngine.Physics.gravity = new Vector3(0, -50, 0);//为防止hero穿过地面导致失控，将引力改为-50
+        Physics.gravity = new Vector3(0, -50, 0);//为防止hero穿过地面导致失控，将引力改为-50
 
         NotReceiveCmd = 0;
         Global.hero_state = Global.Push;//开场时使manager不检查

@@ -58,7 +58,7 @@ public class HeroMoveTemp2 : MonoBehaviour {
 			undo_times--;
 
 			if (type == TRANSLATE){
-				hero.Translate(step_or_center/(float)FREQUENCY, Space.World);
+				hero.Translate(step_or_center/FREQUENCY, Space.World);
 			}
 			else
 			{

@@ -21,8 +21,7 @@ public class sendBullet : MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.Space) && nextTime < Time.time && Global.BulletNum >0) {
             nextTime = Time.time + fireTime;//计算下一枚弹药的发射时间
-            GameObject goAmmo = Instantiate(bullet, trans.position, trans.rotation) as GameObject;
-            Vector3 temp = this.transform.TransformDirection(trans.forward);
+            GameObject goAmmo = Instantiate(bullet, trans.position, trans.rotation);
             Rigidbody rg = goAmmo.GetComponent<Rigidbody>();
             rg.velocity = trans.forward * speed;
         
