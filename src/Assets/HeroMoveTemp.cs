@@ -404,14 +404,14 @@ public class HeroMoveTemp : MonoBehaviour
         string[] tags = {"UnWalkableBox", "Box", "Box1", "Box2", "Box3", "Box4"};
 
         int count = 0;
-        int every_step = 0;
+        int sum = 0;
         for(int i = 0;i<6;i++){
             GameObject temp = GameObject.FindWithTag(tags[i]);
             Transform[] temp_children = temp.GetComponentsInChildren<Transform>();
-            every_step+=temp_children.Length;
+            sum+=temp_children.Length;
         }
 
-        all_boxs = new Transform[every_step];
+        all_boxs = new Transform[sum];
 
         for(int i = 0; i<6; i++){
             GameObject temp = GameObject.FindWithTag(tags[i]);

@@ -608,11 +608,11 @@ public class HeroMoveTemp2 : MonoBehaviour {
 	void AddTags()
 	{
 		GameObject StaticObj=GameObject.FindWithTag("UnWalkableBox");
-		Transform[] all_boxs = StaticObj.GetComponentsInChildren<Transform>();
+		Transform[] boxs = StaticObj.GetComponentsInChildren<Transform>();
 		
-		foreach (Transform aa in all_boxs)
+		foreach (Transform box in boxs)
 		{
-			aa.tag="UnWalkableBox";
+			box.tag="UnWalkableBox";
 		}
 	}
 	
@@ -626,8 +626,8 @@ public class HeroMoveTemp2 : MonoBehaviour {
 		{
 			Debug.Log(i);
 			GameObject StaticObj = GameObject.FindWithTag(tags[i]);
-			Transform[] everybox1 = StaticObj.GetComponentsInChildren<Transform>();
-			num += everybox1.Length;
+			Transform[] boxs = StaticObj.GetComponentsInChildren<Transform>();
+			num += boxs.Length;
 		}
 
 		all_boxs = new Transform[num];
@@ -635,12 +635,12 @@ public class HeroMoveTemp2 : MonoBehaviour {
 		for (int i = 0; i < tags.Length; i++)
 		{
 			GameObject StaticObj = GameObject.FindWithTag(tags[i]);
-			Transform[] everybox1 = StaticObj.GetComponentsInChildren<Transform>();
+			Transform[] boxs = StaticObj.GetComponentsInChildren<Transform>();
 			
-			for (int j = 0; j < everybox1.Length; j++) {
-				all_boxs[j+length] = everybox1[j];
+			for (int j = 0; j < boxs.Length; j++) {
+				all_boxs[j+length] = boxs[j];
 			}
-			length += everybox1.Length;
+			length += boxs.Length;
 		}
 	}
 	

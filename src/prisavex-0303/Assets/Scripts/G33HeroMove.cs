@@ -447,8 +447,8 @@ public class G33HeroMove : MonoBehaviour
 
     private void AddTags()
     {
-        GameObject gameObject = GameObject.FindWithTag("UnWalkableBox");
-        Transform[] childrens = gameObject.GetComponentsInChildren<Transform>();
+        GameObject unwalkableBox = GameObject.FindWithTag("UnWalkableBox");
+        Transform[] childrens = unwalkableBox.GetComponentsInChildren<Transform>();
         foreach (Transform ch in childrens)
         {
             ch.tag = "UnWalkableBox";
